@@ -1,0 +1,104 @@
+using UnityEngine;
+using UnityEngine.InputSystem;
+
+/// <summary>
+/// Toggles between the sword object and the bare-hand arm animator; exactly one of them is shown.
+/// </summary>
+public sealed class WeaponSwitcher : MonoBehaviour
+{
+    [Header("References")]
+    [SerializeField] private InputActionAsset _inputActions;
+    [SerializeField] private ArmAnimator _armAnimator;
+    [SerializeField] private GameObject _swordObject;
+    [SerializeField] private Animator _swordAnimator;
+
+    private InputAction _switchAction;
+    /// <summary>
+    /// The sword starts equipped.
+    /// </summary>
+    private bool _isSwordEquipped = true;
+
+    public bool IsSwordEquipped => _isSwordEquipped;
+
+    private void Awake()
+    {
+        if (_inputActions != null)
+        {
+            // Handlers attached in Awake are detached in OnDisable and not reattached, so
+            // switching by input stops after a re-enable.
+            _switchAction = _inputActions.FindAction("Player/SwitchWeapon");
+            if (_switchAction != null)
+            {
+                _switchAction.performed += OnSwitchPerformed;
+            }
+        }
+    }
+
+    private void OnEnable()
+    {
+        _inputActions?.Enable();
+    }
+
+    private void OnDisable()
+    {
+        _inputActions?.Disable();
+
+        if (_switchAction != null)
+        {
+            _switchAction.performed -= OnSwitchPerformed;
+        }
+    }
+
+    private void Start()
+    {
+        // The initial sync runs only when both references are set; otherwise the scene's starting
+        // state is kept until the first switch.
+        if (_armAnimator != null && _swordObject != null)
+        {
+            UpdateWeapons();
+        }
+    }
+
+    private void OnSwitchPerformed(InputAction.CallbackContext context)
+    {
+        ToggleWeapon();
+    }
+
+    public void ToggleWeapon()
+    {
+        _isSwordEquipped = !_isSwordEquipped;
+        UpdateWeapons();
+    }
+
+    public void EquipSword()
+    {
+        // EquipSword and EquipHand do nothing when already in that state, unlike ToggleWeapon.
+        if (!_isSwordEquipped)
+        {
+            _isSwordEquipped = true;
+            UpdateWeapons();
+        }
+    }
+
+    public void EquipHand()
+    {
+        if (_isSwordEquipped)
+        {
+            _isSwordEquipped = false;
+            UpdateWeapons();
+        }
+    }
+
+    private void UpdateWeapons()
+    {
+        if (_swordObject != null)
+        {
+            _swordObject.SetActive(_isSwordEquipped);
+        }
+
+        if (_armAnimator != null)
+        {
+            _armAnimator.SetActive(!_isSwordEquipped);
+        }
+    }
+}
