@@ -30,30 +30,28 @@ public sealed class BlockingSystem : MonoBehaviour
 
         if (_inputActions != null)
         {
-            // Handlers are attached once in Awake but detached in OnDisable, so after a disable
-            // and re-enable the block input no longer reaches this component.
             _blockAction = _inputActions.FindAction("Player/Block");
-            if (_blockAction != null)
-            {
-                _blockAction.performed += OnBlockStarted;
-                _blockAction.canceled += OnBlockCanceled;
-            }
         }
     }
 
     private void OnEnable()
     {
         _inputActions?.Enable();
+
+        // Handlers are attached on each enable, as OnDisable detaches them.
+        if (_blockAction != null)
+        {
+            _blockAction.performed += OnBlockStarted;
+            _blockAction.canceled += OnBlockCanceled;
+        }
     }
 
     private void OnDisable()
     {
-        // Disabling the whole asset also stops every other action in it, including those used by
-        // other components sharing the asset.
-        _inputActions?.Disable();
-
+        // Only this component's own action is disabled; other components share the asset.
         if (_blockAction != null)
         {
+            _blockAction.Disable();
             _blockAction.performed -= OnBlockStarted;
             _blockAction.canceled -= OnBlockCanceled;
         }

@@ -31,24 +31,24 @@ public class SimpleCombat : MonoBehaviour
         if (_inputActions != null)
         {
             _attackAction = _inputActions.FindAction("Player/MainAttack");
-            if (_attackAction != null)
-            {
-                _attackAction.performed += OnAttack;
-            }
         }
     }
 
     private void OnEnable()
     {
         _inputActions?.Enable();
+
+        if (_attackAction != null)
+        {
+            _attackAction.performed += OnAttack;
+        }
     }
 
     private void OnDisable()
     {
-        _inputActions?.Disable();
-
         if (_attackAction != null)
         {
+            _attackAction.Disable();
             _attackAction.performed -= OnAttack;
         }
     }

@@ -26,7 +26,6 @@ public class StaminaUI : MonoBehaviour
     private PlayerStats _playerStats;
     private float _hideTimer;
     private bool _isHidden;
-    private bool hideWhenFull;
 
     private void Awake()
     {
@@ -60,9 +59,9 @@ public class StaminaUI : MonoBehaviour
         // Draws the current value before any change event arrives.
         UpdateStaminaUI();
 
-        if (_staminaContainer != null && hideWhenFull)
+        if (_hideWhenFull)
         {
-            _staminaContainer.SetActive(false);
+            HideStaminaBar();
         }
     }
 

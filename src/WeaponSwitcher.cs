@@ -24,27 +24,25 @@ public sealed class WeaponSwitcher : MonoBehaviour
     {
         if (_inputActions != null)
         {
-            // Handlers attached in Awake are detached in OnDisable and not reattached, so
-            // switching by input stops after a re-enable.
             _switchAction = _inputActions.FindAction("Player/SwitchWeapon");
-            if (_switchAction != null)
-            {
-                _switchAction.performed += OnSwitchPerformed;
-            }
         }
     }
 
     private void OnEnable()
     {
         _inputActions?.Enable();
+
+        if (_switchAction != null)
+        {
+            _switchAction.performed += OnSwitchPerformed;
+        }
     }
 
     private void OnDisable()
     {
-        _inputActions?.Disable();
-
         if (_switchAction != null)
         {
+            _switchAction.Disable();
             _switchAction.performed -= OnSwitchPerformed;
         }
     }
