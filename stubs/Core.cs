@@ -98,7 +98,7 @@ namespace UnityEngine
             return component;
         }
 
-        public T GetComponent<T>() => components.Where(c => !c._destroyed).OfType<T>().FirstOrDefault();
+        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
         public bool CompareTag(string value) => tag == value;
 
