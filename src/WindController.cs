@@ -86,12 +86,11 @@ public class WindController : MonoBehaviour
         if (UseRadiusSearch)
         {
             // OverlapSphere returns colliders, so a body with several colliders shows up several
-            // times; Contains stops duplicates. GetComponent on the collider's own object misses
-            // bodies that sit on a parent.
+            // times; Contains stops duplicates. A collider's body may sit on a parent.
             Collider[] colliders = Physics.OverlapSphere(transform.position, SearchRadius);
             foreach (var col in colliders)
             {
-                Rigidbody rb = col.GetComponent<Rigidbody>();
+                Rigidbody rb = col.GetComponentInParent<Rigidbody>();
                 if (rb != null && !AffectedRigidbodies.Contains(rb))
                 {
                     AffectedRigidbodies.Add(rb);
@@ -111,13 +110,13 @@ public class WindController : MonoBehaviour
         if (!ShowWindGizmos) return;
 
         Gizmos.color = GizmoColor;
-        // The gizmo draws WindDirection in world space, while forces treat it as local.
-        Gizmos.DrawRay(transform.position, WindDirection.normalized * 2f);
+        // Directions are local, as the forces treat them.
+        Gizmos.DrawRay(transform.position, transform.TransformDirection(WindDirection.normalized) * 2f);
 
         if (_isGusting)
         {
             Gizmos.color = Color.yellow;
-            Gizmos.DrawRay(transform.position, _currentWindDirection * _currentWindForce / 10f);
+            Gizmos.DrawRay(transform.position, transform.TransformDirection(_currentWindDirection) * _currentWindForce / 10f);
         }
     }
 
@@ -154,8 +153,8 @@ public class WindController : MonoBehaviour
 
             // Progress runs 0 to 1, so force peaks at the midpoint: with 0.5 s duration and force
             // 20, the push at 0.25 s is 20.
-            float gustProgress = elapsed / GustDuration;
-            // The last frame can overshoot 1 slightly, giving a small negative force.
+            // Clamped, as the last frame can overshoot 1 and the sine would turn negative.
+            float gustProgress = Mathf.Clamp01(elapsed / GustDuration);
             float currentForce = _currentWindForce * Mathf.Sin(gustProgress * Mathf.PI);
 
             ApplyWindForce(_currentWindDirection, currentForce);
@@ -205,9 +204,9 @@ public class WindController : MonoBehaviour
         {
             if (rb != null && rb.gameObject.activeInHierarchy)
             {
-                // ForceMode.Force is applied once per frame from a coroutine, so the total push
-                // depends on frame rate.
-                rb.AddForce(worldDirection * force, ForceMode.Force);
+                // Forces added between two physics steps add up, so each frame's force is scaled by
+                // the frame's share of a step: the total push does not depend on frame rate.
+                rb.AddForce(worldDirection * force * (Time.deltaTime / Time.fixedDeltaTime), ForceMode.Force);
             }
         }
     }
@@ -215,16 +214,23 @@ public class WindController : MonoBehaviour
     public void SetWindActive(bool active)
     {
         // Clearing the flag ends the cycle only after its current wait and the gust that follows
-        // it.
+        // it; setting it again starts the cycle anew.
+        bool resumed = active && !_isWindActive;
         _isWindActive = active;
+        if (resumed && _windCoroutine != null)
+        {
+            StopCoroutine(_windCoroutine);
+            _windCoroutine = StartCoroutine(WindCycle());
+        }
     }
 
     public void TriggerManualGust()
     {
         if (_windCoroutine != null)
         {
-            // A manual gust stops the periodic cycle for good; nothing restarts it.
+            // A manual gust restarts the periodic cycle, so the next gust comes an interval later.
             StopCoroutine(_windCoroutine);
+            _windCoroutine = StartCoroutine(WindCycle());
         }
         StartCoroutine(TriggerGust());
     }

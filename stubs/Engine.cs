@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
+        public static float fixedDeltaTime { get; internal set; } = 0.02f;
     }
 
     public static class Screen
@@ -37,8 +38,11 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1f;
 
-        /// <summary>ForceMode.Force changes the velocity by force / mass over this frame's deltaTime.</summary>
-        public void AddForce(Vector3 force, ForceMode mode) => velocity += force / mass * Time.deltaTime;
+        /// <summary>
+        /// ForceMode.Force: forces gather until the next physics step and each acts over that step's
+        /// fixedDeltaTime, however many frames ran since.
+        /// </summary>
+        public void AddForce(Vector3 force, ForceMode mode) => velocity += force / mass * Time.fixedDeltaTime;
     }
 
     public class Collider : Component { }

@@ -98,26 +98,35 @@ public class WindControllerTests : SceneTest
     public void BodiesFoundByTagAndRadiusAreListedOnce()
     {
         S.NearBody.gameObject.tag = S.ListedBody.gameObject.tag = "WindAffected";
+        // A body out of the radius whose collider, a child, lies within it.
+        var twig = new GameObject("Twig");
+        twig.transform.position = new Vector3(51f, 0f, 0f);
+        twig.AddComponent<Collider>();
+        twig.transform.SetParent(new GameObject("Branch").transform);
+        Rigidbody branch = twig.transform.parent.gameObject.AddComponent<Rigidbody>();
         Run(1f / 60f);
-        Assert.Equal(new[] { S.ListedBody, S.TaggedBody, S.NearBody }.OrderBy(b => b.gameObject.name),
+        Assert.Equal(new[] { S.ListedBody, S.TaggedBody, S.NearBody, branch }.OrderBy(b => b.gameObject.name),
             S.Wind.AffectedRigidbodies.OrderBy(b => b.gameObject.name));
     }
 
     [Fact]
-    public void SetWindActiveFalseEndsTheCycleAfterTheGustItWaitsFor()
+    public void SetWindActiveFalseEndsTheCycleAfterTheGustItWaitsForAndTrueStartsItAgain()
     {
         Run(1.6f);
         S.Wind.SetWindActive(false);
         Run(5f);
         Assert.Equal(2 * OneGust, S.ListedBody.velocity.x, 0.02f);
+        S.Wind.SetWindActive(true);
+        Run(1.6f);
+        Assert.Equal(3 * OneGust, S.ListedBody.velocity.x, 0.03f);
     }
 
     [Fact]
-    public void ManualGustPushesAndStopsTheCycle()
+    public void ManualGustPushesAndTheCycleGoesOnFromIt()
     {
         Run(1f / 60f);
         S.Wind.TriggerManualGust();
-        Run(3f);
-        Assert.Equal(OneGust, S.ListedBody.velocity.x, 0.01f);
+        Run(2.6f);
+        Assert.Equal(3 * OneGust, S.ListedBody.velocity.x, 0.03f);
     }
 }
