@@ -28,7 +28,7 @@ public class MenuCameraMode : MonoBehaviour
     void Awake()
     {
         // A standalone action bound to the mouse position; Update reads Mouse.current directly
-        // instead, so this action only stays enabled.
+        // instead, so this action only stays enabled until OnDestroy.
         _mousePositionAction = new InputAction(type: InputActionType.Value, binding: "<Mouse>/position");
         _mousePositionAction.Enable();
     }
@@ -38,11 +38,12 @@ public class MenuCameraMode : MonoBehaviour
         _targetRotation = transform.rotation;
 
         // Seeds the smoothed angles from the starting pose, but Update lerps them toward cursor
-        // targets near zero, so the camera eases away from that pose.
+        // targets near zero, so the camera eases away from that pose. Euler angles run 0 to 360, so
+        // they are taken as signed: a slight negative tilt stays near zero.
         Vector3 euler = transform.rotation.eulerAngles;
-        _horizontalRotation = euler.y;
-        _verticalRotation = euler.x;
-        _rollRotation = euler.z;
+        _horizontalRotation = Mathf.DeltaAngle(0f, euler.y);
+        _verticalRotation = Mathf.DeltaAngle(0f, euler.x);
+        _rollRotation = Mathf.DeltaAngle(0f, euler.z);
     }
 
     void Update()
@@ -78,5 +79,10 @@ public class MenuCameraMode : MonoBehaviour
 
         _targetRotation = Quaternion.Euler(_verticalRotation, _horizontalRotation, _rollRotation);
         transform.rotation = _targetRotation;
+    }
+
+    void OnDestroy()
+    {
+        _mousePositionAction?.Disable();
     }
 }
