@@ -50,11 +50,13 @@ public class BlockTests : SceneTest
     }
 
     [Fact]
-    public void InputReachesBlockAndSwitchAfterTheyAreReEnabled()
+    public void InputReachesBlockAttackAndSwitchAfterTheyAreReEnabled()
     {
-        Run(1f / 60f);
-        S.Blocking.enabled = S.Switcher.enabled = false;
-        S.Blocking.enabled = S.Switcher.enabled = true;
+        Run(0.6f);
+        S.Blocking.enabled = S.Combat.enabled = S.Switcher.enabled = false;
+        S.Blocking.enabled = S.Combat.enabled = S.Switcher.enabled = true;
+        Click(Attack);
+        Assert.True(S.SwordAnimator.GetBool("Attack"));
         StandIn.Press(Block);
         Click(Switch);
         Assert.True(S.Stats.IsBlocking);
