@@ -96,7 +96,7 @@ namespace UnityEngine
         public static float Cos(float f) => MathF.Cos(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp(t, 0f, 1f);
+        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
         /// <summary>The shortest turn from current to target, in degrees from -180 to 180.</summary>
         public static float DeltaAngle(float current, float target)
