@@ -13,7 +13,6 @@ public class VideoLogoController : MonoBehaviour
     public VideoPlayer VideoPlayer;
     [Tooltip("CanvasGroup с логотипом (видео)")]
     public CanvasGroup LogoCanvasGroup;
-    [Header("References")]
     [Tooltip("DisclaimerManager для показа дисклеймера после видео")]
     public DisclaimerManager DisclaimerManager;
 
