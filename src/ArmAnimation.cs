@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// One sprite-sheet clip for the arm, played at frameRate frames per second.
