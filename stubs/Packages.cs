@@ -31,7 +31,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionType { Value, Button, PassThrough }
+    public enum InputActionType { Value, Button }
 
     public sealed class InputAction
     {
@@ -94,7 +94,6 @@ namespace UnityEngine.InputSystem
         public InputAction FindAction(string actionPath) => _actions.TryGetValue(actionPath, out InputAction action) ? action : null;
 
         public void Enable() => _actions.Values.ToList().ForEach(a => a.Enable());
-        public void Disable() => _actions.Values.ToList().ForEach(a => a.Disable());
     }
 
     public sealed class Mouse
