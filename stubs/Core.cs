@@ -323,14 +323,9 @@ namespace UnityEngine
         /// <summary>Sets a serialized field, private or not, as the scene loader does.</summary>
         public static void Set(object target, string field, object value)
         {
-            for (Type type = target.GetType(); type is not null; type = type.BaseType)
-            {
-                FieldInfo info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info is null) continue;
-                info.SetValue(target, value);
-                return;
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
+            FieldInfo info = target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                ?? throw new MissingFieldException(target.GetType().Name, field);
+            info.SetValue(target, value);
         }
 
         /// <summary>Empties the scene and resets the clock and the input.</summary>
